@@ -22,7 +22,8 @@ namespace OneNoteMath
 
             String tempname = System.IO.Path.GetTempFileName();
 
-            StreamWriter t = new StreamWriter(System.IO.Path.GetTempFileName() + ".txt");
+            String dumpname = System.IO.Path.GetTempFileName();
+            StreamWriter t = new StreamWriter(dumpname + ".txt");
             t.Write(pcontent);
             t.Close();
 
@@ -46,6 +47,7 @@ namespace OneNoteMath
                 p.Start();
 
                 do { } while (p.HasExited == false);
+                p.Close();
 
                 // The PNG is expected next to the GIF, under the same base name.
                 FileStream s = new FileStream(tempname + ".png", FileMode.Open, FileAccess.Read);
@@ -64,6 +66,8 @@ namespace OneNoteMath
             }
             // DateTime.MinValue skips the check that the page is unchanged since it was read.
             onenote.UpdatePageContent(pcontent, DateTime.MinValue);
+            foreach (String f in new[] { tempname, tempname + ".gif", tempname + ".png", dumpname, dumpname + ".txt" })
+                File.Delete(f);
             return true;
         }
 
