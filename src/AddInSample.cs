@@ -29,12 +29,12 @@ namespace OneNoteMath
 
             // Matches only text runs whose whole content starts with ":eqn:". The lazy group stops
             // at the first closing CDATA.
-            var r = new System.Text.RegularExpressions.Regex("<one:T><!\\[CDATA\\[:eqn:(?<Name>.*?)\\]\\]></one:T>");
+            var r = new System.Text.RegularExpressions.Regex("<one:T><!\\[CDATA\\[:eqn:(?<Equation>.*?)\\]\\]></one:T>");
             foreach (System.Text.RegularExpressions.Match m in r.Matches(pcontent))
             {
                 Process p = new Process();
                 p.StartInfo.FileName = System.Environment.GetFolderPath(Environment.SpecialFolder.CommonProgramFiles) + "\\OneNoteMathAddIne\\mimetex.exe";
-                p.StartInfo.Arguments = "-e \"" + tempname + ".gif\" \"" + EscapeArgument(m.Groups["Name"].Value) + "\"";
+                p.StartInfo.Arguments = "-e \"" + tempname + ".gif\" \"" + EscapeArgument(m.Groups["Equation"].Value) + "\"";
                 p.StartInfo.CreateNoWindow = true;
                 p.Start();
 
@@ -55,13 +55,13 @@ namespace OneNoteMath
                 s.Read(b, 0, (int)s.Length);
                 s.Close();
 
-                string sb = Convert.ToBase64String(b, 0, b.Length);
+                string base64 = Convert.ToBase64String(b, 0, b.Length);
 
                 // Replaces every identical equation at once. A later duplicate match renders again
                 // but finds nothing left to replace.
                 pcontent = pcontent.Replace(
-                    "<one:T><![CDATA[:eqn:" + m.Groups["Name"].Value + "]]></one:T>",
-                    "<one:Image format=\"png\" originalPageNumber=\"0\"><one:Data>" + sb + "</one:Data></one:Image>"
+                    "<one:T><![CDATA[:eqn:" + m.Groups["Equation"].Value + "]]></one:T>",
+                    "<one:Image format=\"png\" originalPageNumber=\"0\"><one:Data>" + base64 + "</one:Data></one:Image>"
                     );
             }
             // DateTime.MinValue skips the check that the page is unchanged since it was read.
